@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CarSpawnPlace : MonoBehaviour {
+
+    public CarSpawnPlace()
+    {
+
+    }
+}
