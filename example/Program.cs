@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,7 +42,6 @@ Console.WriteLine($"player's collider disabled: enabled = {scene.collider.enable
 scene.Step();
 Console.WriteLine($"after a frame: enabled = {scene.collider.enabled}");
 
-typeof(TextRepainter).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-    .First(m => m.GetCustomAttribute<ContextMenu>()?.menuItem == "Repaint").Invoke(scene.repainter, null);
+scene.Repaint();
 Console.WriteLine($"Repaint with {scene.textColor}:");
 foreach (Text text in scene.texts) Console.WriteLine($"  {text.gameObject.name}: {text.color}");

@@ -172,6 +172,12 @@ public class TutorialScene
     }
 
     /// <summary>
+    /// Runs TextRepainter's Repaint as the editor does, by its context menu item.
+    /// </summary>
+    public void Repaint() => typeof(TextRepainter).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+        .First(m => m.GetCustomAttribute<ContextMenu>()?.menuItem == "Repaint").Invoke(repainter, null);
+
+    /// <summary>
     /// Plays every stage as a player would, then waits until the quest is gone.
     /// </summary>
     public void PlayThrough()
