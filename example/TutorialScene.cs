@@ -42,20 +42,21 @@ public class TutorialScene
         generator = new GameObject("Pedestrians", typeof(FootPassangersGenerator)).GetComponent<FootPassangersGenerator>();
         generator.limit = 30;
 
-        GameObject hud = UI("HUD", null, 0, 0, typeof(GTAUIManager));
-        hints = Enum.GetNames(typeof(Hint)).Select(name => UI(name, hud, 0, 0, typeof(Image), typeof(FlashingImage)).GetComponent<FlashingImage>()).ToArray();
+        GameObject hud = UI("HUD", null, typeof(GTAUIManager));
+        hints = Enum.GetNames(typeof(Hint)).Select(name => UI(name, hud, typeof(Image), typeof(FlashingImage)).GetComponent<FlashingImage>()).ToArray();
         foreach (FlashingImage hint in hints)
         {
             hint.enabled = false;
-            UI("label", hint.gameObject, 0, 0, typeof(Text)).GetComponent<Text>().color = new Color(0, 0, 0, 1);
+            UI("label", hint.gameObject, typeof(Text)).GetComponent<Text>().color = new Color(0, 0, 0, 1);
         }
         Set(hud.GetComponent<GTAUIManager>(), "_flashingImages", hints);
 
-        GameObject tutorialUI = Engine.Prefab(UI("TutorialUI", null, 0, 0, typeof(TutorialUI)));
-        Set(tutorialUI.GetComponent<TutorialUI>(), "_tutorialMessage", UI("message", tutorialUI, 0, 0, typeof(Text)).GetComponent<Text>());
-        Set(tutorialUI.GetComponent<TutorialUI>(), "_progressImage", UI("progress", tutorialUI, 0, 0, typeof(Image)).GetComponent<Image>());
-        Set(tutorialUI.GetComponent<TutorialUI>(), "_progressingSprite", progressingSprite);
-        Set(tutorialUI.GetComponent<TutorialUI>(), "_doneSprite", doneSprite);
+        GameObject tutorialUI = Engine.Prefab(UI("TutorialUI", null, typeof(TutorialUI)));
+        TutorialUI ui = tutorialUI.GetComponent<TutorialUI>();
+        Set(ui, "_tutorialMessage", UI("message", tutorialUI, typeof(Text)).GetComponent<Text>());
+        Set(ui, "_progressImage", UI("progress", tutorialUI, typeof(Image)).GetComponent<Image>());
+        Set(ui, "_progressingSprite", progressingSprite);
+        Set(ui, "_doneSprite", doneSprite);
 
         quest = new GameObject("Quest", typeof(BaseQuest));
         tutorial = new GameObject("Tutorial", typeof(TutorialQuest)).GetComponent<TutorialQuest>();
@@ -75,7 +76,7 @@ public class TutorialScene
         Set(tutorial, "_completeDelay", 1f);
 
         // For TextRepainter: texts are 100 x 20, panels 200 x 200, the canvas 800 x 600.
-        GameObject canvas = UI("Canvas", null, 0, 0, typeof(TextRepainter));
+        GameObject canvas = UI("Canvas", null, typeof(TextRepainter));
         canvas.GetComponent<RectTransform>().rect = new Rect(-400, -300, 800, 600);
         GameObject listed = Panel("listed panel", canvas, "panel");
         GameObject disabled = Panel("panel with disabled image", listed, "panel");
@@ -103,17 +104,16 @@ public class TutorialScene
         return Set(point, "_givenWeapon", weapons);
     }
 
-    static GameObject UI(string name, GameObject parent, float x, float y, params Type[] types)
+    static GameObject UI(string name, GameObject parent, params Type[] types)
     {
         var ui = new GameObject(name, types.Prepend(typeof(RectTransform)).ToArray());
-        ui.transform.localPosition = new Vector3 { x = x, y = y };
         ui.transform.SetParent(parent?.transform);
         return ui;
     }
 
     static GameObject Panel(string name, GameObject parent, string sprite)
     {
-        GameObject panel = UI(name, parent, 0, 0, typeof(Image));
+        GameObject panel = UI(name, parent, typeof(Image));
         panel.GetComponent<Image>().sprite = new Sprite { name = sprite };
         panel.GetComponent<RectTransform>().rect = new Rect(-100, -100, 200, 200);
         return panel;
@@ -121,7 +121,8 @@ public class TutorialScene
 
     static Text Label(string name, GameObject parent, float x)
     {
-        GameObject label = UI(name, parent, x, 0, typeof(Text));
+        GameObject label = UI(name, parent, typeof(Text));
+        label.transform.localPosition = new Vector3 { x = x };
         label.GetComponent<RectTransform>().rect = new Rect(-50, -10, 100, 20);
         return label.GetComponent<Text>();
     }

@@ -154,9 +154,9 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            for (Transform t = transform; t is object; t = t.parent)
-                if (t.GetComponent<T>() != null) return t.GetComponent<T>();
-            return default(T);
+            T found = default(T);
+            for (Transform t = transform; t is object && found == null; t = t.parent) found = t.GetComponent<T>();
+            return found;
         }
 
         public T[] GetComponentsInChildren<T>() => Engine.Tree(gameObject).SelectMany(g => g.components).OfType<T>().ToArray();
