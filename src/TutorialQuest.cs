@@ -49,7 +49,7 @@ public class TutorialQuest : MonoBehaviour {
         }
 
         // The generator limit is saved and set to a negative value while the tutorial runs.
-        // Complete restores it. This requires exactly one FootPassangersGenerator in the scene.
+        // OnDestroy restores it. This requires exactly one FootPassangersGenerator in the scene.
         _passangersCount = FindObjectOfType<FootPassangersGenerator>().limit;
         FindObjectOfType<FootPassangersGenerator>().limit = -10;
 
@@ -102,12 +102,11 @@ public class TutorialQuest : MonoBehaviour {
     void Complete()
     {
         GetComponentInParent<BaseQuest>().Completed(true);
-        FindObjectOfType<FootPassangersGenerator>().limit = _passangersCount;
     }
 
     /// <summary>
-    /// Player abilities are restored here and not in Complete, so they come back even if the quest
-    /// is destroyed before it finishes.
+    /// Player abilities and the passenger limit are restored here and not in Complete, so they come
+    /// back even if the quest is destroyed before it finishes.
     /// </summary>
     void OnDestroy()
     {
@@ -115,6 +114,10 @@ public class TutorialQuest : MonoBehaviour {
         {
             GameObject.FindGameObjectWithTag("Player").GetComponent<GTAThirdPersonCharacter>().canFly = _canFlyDefaultValue;
             GameObject.FindGameObjectWithTag("Player").GetComponent<GTAThirdPersonCharacter>().CanPickUpObjects = _canPickUpObjectsDefaultValue;
+        }
+        if (FindObjectOfType<FootPassangersGenerator>() != null)
+        {
+            FindObjectOfType<FootPassangersGenerator>().limit = _passangersCount;
         }
         if (_TutorialInstance)
         {

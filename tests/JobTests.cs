@@ -23,6 +23,14 @@ public class JobTests
         Assert.True(scene.character.canFly && scene.character.CanPickUpObjects);
     }
 
+    [Fact]
+    public void QuestDestroyedBeforeItsEndGivesThePassengerLimitBack()
+    {
+        scene.Step();
+        Object.Destroy(scene.quest);
+        Assert.Equal(30, scene.generator.limit);
+    }
+
     void StageAfter(int frames, int stage)
     {
         scene.Step(frames);
