@@ -47,11 +47,11 @@ public class TutorialUI : MonoBehaviour {
     /// The done sprite is shown only when fillAmount reaches 1. fillAmount is clamped to 0–1, so an
     /// overshoot such as 1.02 also counts as done.
     /// </summary>
-    public void SetProgress(float _amount)
+    public void SetProgress(float amount)
     {
         if (_progressImage != null)
         {
-            _progressImage.fillAmount = _amount;
+            _progressImage.fillAmount = amount;
             if (_progressImage.fillAmount == 1)
             {
                 _progressImage.sprite = _doneSprite;
