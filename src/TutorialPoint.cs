@@ -81,7 +81,7 @@ public class TutorialPoint : MonoBehaviour {
                 break;
             default:
                 break;
-        };
+        }
     }
 
     /// <summary>
