@@ -2,8 +2,4 @@ using UnityEngine;
 
 public class CarSpawnPlace : MonoBehaviour {
 
-    public CarSpawnPlace()
-    {
-
-    }
 }
